@@ -20,7 +20,6 @@ using System.Xml.Serialization;
 using WE.Flow.Html.Contracts.Interfaces;
 using WE.Flow.Html.Contracts.Manifests;
 using WE.Flow.Html.Contracts.Manifests.Components;
-using WE.Flow.Html.Contracts.Writers;
 using WE.Flow.Html.Helpers;
 using WE.Flow.Html.Models;
 

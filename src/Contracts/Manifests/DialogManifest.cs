@@ -1,0 +1,5 @@
+namespace WE.Flow.Html.Contracts.Manifests;
+
+public class DialogManifest : ComponentManifest
+{
+}

@@ -1,0 +1,6 @@
+namespace WE.Flow.Html.Models;
+
+public enum CustomGroupMenuFunctionType
+{
+    SelectPerson
+}

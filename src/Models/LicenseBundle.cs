@@ -1,0 +1,6 @@
+namespace WE.Flow.Html.Models;
+
+public class LicenseBundle
+{
+    public string Path { get; set; }
+}
