@@ -11,7 +11,13 @@ public class MetaScriptStringLocalizer(IConfigurationReader configurationReader,
         => configurationReader.TryGetString(name, out var value) ? new LocalizedString(name, value) : new LocalizedString(name, name, resourceNotFound: true);
 
     public LocalizedString this[string name, params object[] arguments]
-        => new LocalizedString(name, string.Format(this[name].Value, arguments), this[name].ResourceNotFound);
+    {
+        get
+        {
+            var format = this[name];
+            return new LocalizedString(name, string.Format(format.Value, arguments), format.ResourceNotFound);
+        }
+    }
 
     public IEnumerable<LocalizedString> GetAllStrings(bool includeParentCultures)
     {
