@@ -74,9 +74,9 @@ public class LogController : ControllerBase
     private async Task<bool> IsLogLevelValidForModuleAsync(ClientLogLevel logLevelFromClient, string moduleKeyName)
     {
         // A missing module key makes the lookup fail, and the message is then dropped.
-        var metaKeyforLog = "FlowHtml.WebModules." + moduleKeyName + ".LogLevel";
+        var metaKeyForLog = "FlowHtml.WebModules." + moduleKeyName + ".LogLevel";
 
-        var (success, moduleLogLevel) = await _configurationReader.TryGetIntAsync(metaKeyforLog);
+        var (success, moduleLogLevel) = await _configurationReader.TryGetIntAsync(metaKeyForLog);
 
         // if found then the smaller the number the higher is the log level, this sound counter
         // intuitive it isn't because we want to include the log level afterwards

@@ -380,7 +380,7 @@ namespace WE.Flow.Html.Controllers
             };
             await SetInactivityTimeouts(model);
 
-            AddTranslationsFromTeta(model);
+            AddTranslationsFromMeta(model);
 
             await AddConfigurationFromMetaAsync("FlowHtml", model);
             await AddConfigurationFromMetaAsync("Flow3Meta.Products", model);
@@ -397,7 +397,7 @@ namespace WE.Flow.Html.Controllers
             return model;
         }
 
-        private void AddTranslationsFromTeta(WorkspaceModel model)
+        private void AddTranslationsFromMeta(WorkspaceModel model)
         {
             var allStrings = _stringLocalizer.GetAllStrings();
 
@@ -680,8 +680,8 @@ namespace WE.Flow.Html.Controllers
 
         public int GetClientLogLevelFromMeta(string moduleKeyName)
         {
-            var uriValue = "FlowHtml.WebModules." + moduleKeyName + ".LogLevel";
-            if (!_configurationReader.TryGetInt(uriValue, out var logLevelValue))
+            var metaKeyForLog = "FlowHtml.WebModules." + moduleKeyName + ".LogLevel";
+            if (!_configurationReader.TryGetInt(metaKeyForLog, out var logLevelValue))
             {
                 logLevelValue = -1;
             }
