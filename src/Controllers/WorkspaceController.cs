@@ -263,7 +263,7 @@ namespace WE.Flow.Html.Controllers
                     Icon = "lc-icon-Server",
                     Tooltip = "FlowHtml.Translations.BackgroundJobs",
                     Name = "Background jobs",
-                    Order = 2147483646
+                    Order = int.MaxValue - 1
                 },
                 ViewModelId = "flow/viewModels/GroupMenu",
                 UseFormValidation = false,

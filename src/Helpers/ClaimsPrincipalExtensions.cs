@@ -11,12 +11,12 @@ internal static class ClaimsPrincipalExtensions
     /// carry it.
     /// </summary>
     public static string GetIdpMethod(this ClaimsPrincipal principal)
-        => !principal.TryGet("http://schemas.microsoft.com/ws/2008/06/identity/claims/authenticationmethod", out var value)
+        => !principal.TryGet(ClaimTypes.AuthenticationMethod, out var value)
             ? throw new InvalidOperationException("The current principal do not have any AuthenticationMethod claim.")
             : value;
 
     public static string GetActor(this ClaimsPrincipal principal)
-        => !principal.TryGet("http://schemas.xmlsoap.org/ws/2009/09/identity/claims/actor", out var value)
+        => !principal.TryGet(ClaimTypes.Actor, out var value)
             ? throw new InvalidOperationException("The current principal do not have any Actor claim.")
             : value;
 
@@ -30,7 +30,7 @@ internal static class ClaimsPrincipalExtensions
             return userDisplayName;
         }
 
-        if (principal.TryGet("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name", out var userLoginName))
+        if (principal.TryGet(ClaimTypes.Name, out var userLoginName))
         {
             return userLoginName;
         }
