@@ -429,8 +429,7 @@ namespace WE.Flow.Html.Controllers
                 }
             };
 
-            JObject metaTree = JObject.FromObject(treeItem);
-            model.MetaConfigs.Add(metaTree);
+            model.MetaConfigs.Add(JObject.FromObject(treeItem));
         }
 
         private async Task<string> GetUriOrEmptyStringAsync(string key)
@@ -530,7 +529,7 @@ namespace WE.Flow.Html.Controllers
                 }
                 catch (Exception)
                 {
-                    // Nevermind. We don't have to handle this exception. We're just asking 'old' XML serialized settings if they even exits.
+                    // Nevermind. We don't have to handle this exception. We're just asking 'old' XML serialized settings if they even exist.
                 }
             }
 
@@ -581,9 +580,7 @@ namespace WE.Flow.Html.Controllers
         private async Task<string> GetSingleModuleIfAny()
         {
             var actor = User.GetActor();
-            var singleModuleId = await _userConfiguration.GetAsync<string>("FlowHtml." + actor + ".SingleModule");
-
-            return singleModuleId;
+            return await _userConfiguration.GetAsync<string>("FlowHtml." + actor + ".SingleModule");
         }
 
         private async Task<string> GetLogoutUrlAsync()
@@ -615,7 +612,7 @@ namespace WE.Flow.Html.Controllers
             if (!DateTime.TryParse(createdString, out var createdDate))
                 return currentLevel;
 
-            // Calcualte the lis major version from the week number of the date the installation was created in meta.
+            // Calculate the lis major version from the week number of the date the installation was created in meta.
             var weekNumber = CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(createdDate, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
 
             // Fetch the week letter property from the translations and return the calculated version.
@@ -631,8 +628,7 @@ namespace WE.Flow.Html.Controllers
         private ICollection<UserContextTabManifest> GetUserContextTabManifests()
         {
 
-            var hideModuleSelector = false;
-            _configurationReader.TryGetBool("Common.Features.FlowHtml_HideModuleSelector", out hideModuleSelector);
+            _configurationReader.TryGetBool("Common.Features.FlowHtml_HideModuleSelector", out var hideModuleSelector);
             var manifests = new List<UserContextTabManifest>();
             if (!hideModuleSelector)
             {
@@ -650,8 +646,7 @@ namespace WE.Flow.Html.Controllers
                 });
             }
 
-            var useLanguageSelector = false;
-            _configurationReader.TryGetBool("Common.Features.FlowHtml_ShowLanguageSelector", out useLanguageSelector);
+            _configurationReader.TryGetBool("Common.Features.FlowHtml_ShowLanguageSelector", out var useLanguageSelector);
 
             if (useLanguageSelector)
             {

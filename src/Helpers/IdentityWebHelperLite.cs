@@ -31,8 +31,7 @@ public class IdentityWebHelperLite
             // GetBaseUrl returns an empty string, not null, without a request, so this throw never
             // fires and the result becomes "/Logout".
             var baseUrl = GetBaseUrl() ?? throw new InvalidOperationException("Unable to get base url for Flow.Html");
-            var logoutUrl = baseUrl + "/Logout";
-            return logoutUrl;
+            return baseUrl + "/Logout";
         }
 
         public async Task<string> GetLogOutRedirectUriAsync()
@@ -49,9 +48,7 @@ public class IdentityWebHelperLite
 
             // No slash is inserted, so the configured address must end in "/" to give
             // ".../Account/Logout".
-            var logoutUrl = $"{uri}Account/Logout";
-
-            return logoutUrl;
+            return $"{uri}Account/Logout";
         }
 
         private string GetBaseUrl()
